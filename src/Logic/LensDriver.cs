@@ -22,6 +22,8 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Logic
         }
     }
 
+    public delegate void LensDriverMessageEventHandler(object sender, LensDriverMessageEventArgs e);
+
     /// <summary>
     /// Wraps the serial link to the board. Commands are written and their replies read
     /// synchronously on the calling thread, and the public state is set from those replies.
