@@ -26,7 +26,7 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Forms
         private void buttonUpgrade_Click(object sender, EventArgs e)
         {
             lensDriver.EnableDFUMode();
-            labelUpgrade.Text = "The Lens Driver restarts in DFU mode, ready for the firmware download.";
+            labelUpgrade.Text = "Restarting in DFU mode, ready for the firmware download.";
         }
 
         private void WizardContainer_FormClosing(object sender, FormClosingEventArgs e)
