@@ -47,8 +47,9 @@ class LensDriverBoard
         cfmakeraw(termios);
         tcsetattr(slave, 0, termios);
 
-        // Ctrl+C or a plain kill unplugs the board before it goes; a signal that comes before the
-        // waiting thread runs is kept for it.
+        // Ctrl+C or a plain kill unplugs the board before it goes. A signal is counted from here
+        // on, but WaitAny only wakes for one that comes while it waits, so the counts are checked
+        // again every half second.
         UnixSignal[] stopSignals = { new UnixSignal(Signum.SIGINT), new UnixSignal(Signum.SIGTERM) };
 
         valueName = @"\Device\LensDriverBoard" + Syscall.getpid();
@@ -66,7 +67,8 @@ class LensDriverBoard
         });
         new Thread(() =>
         {
-            UnixSignal.WaitAny(stopSignals);
+            while (!Array.Exists(stopSignals, signal => signal.IsSet))
+                UnixSignal.WaitAny(stopSignals, 500);
             Unplug();
             Environment.Exit(0);
         }) { IsBackground = true }.Start();
