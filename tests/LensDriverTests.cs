@@ -46,7 +46,11 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Tests
                 RedirectStandardOutput = true
             });
             board.StandardOutput.ReadLine(); // its port, once registered
+            Initalize();
+        }
 
+        private void Initalize()
+        {
             lensDriver = new LensDriver();
             lensDriver.Message += (sender, e) => { lock (messages) messages.Add(e.MessageType); };
             lensDriver.Initalize(LensDriver.OperatingMode.Undefined, LensDriver.OperatingMode.Undefined, friendlyName);
@@ -55,6 +59,8 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Tests
         public void Dispose()
         {
             lensDriver.Deinitialize();
+            if (board == null)
+                return;
             if (!board.HasExited)
                 kill(board.Id, 15);
             board.WaitForExit();
@@ -86,6 +92,23 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Tests
 
             Assert.Equal(new[] { WrongHardwareID }, messages.ToArray());
             Assert.Equal(new FirmwareVersion(1, 0, 0, 0), lensDriver.firmwareVersionObject);
+            Assert.False(lensDriver.linkEstablished);
+        }
+
+        [Fact]
+        public void PortThatCannotBeOpenedRaisesError()
+        {
+            DeviceManagerTests.PlugIn("COMTEST3", friendlyName);
+            try
+            {
+                Initalize();
+            }
+            finally
+            {
+                DeviceManagerTests.Unplug("COMTEST3");
+            }
+
+            Assert.Equal(new[] { Error }, messages.ToArray());
             Assert.False(lensDriver.linkEstablished);
         }
 
