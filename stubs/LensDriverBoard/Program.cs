@@ -15,18 +15,15 @@ class LensDriverBoard
     const int O_RDWR = 2, O_CREAT = 0x40, O_NOCTTY = 0x100, LOCK_EX = 2;
     const string SerialComm = @"HARDWARE\DEVICEMAP\SERIALCOMM";
 
-    [DllImport("libc", SetLastError = true)] static extern int posix_openpt(int flags);
+    [DllImport("libc")] static extern int posix_openpt(int flags);
     [DllImport("libc")] static extern int grantpt(int fd);
     [DllImport("libc")] static extern int unlockpt(int fd);
     [DllImport("libc")] static extern IntPtr ptsname(int fd);
     [DllImport("libc")] static extern int open(string path, int flags, int mode);
     [DllImport("libc")] static extern int close(int fd);
     [DllImport("libc")] static extern int flock(int fd, int operation);
-    [DllImport("libc", SetLastError = true)] static extern int read(int fd, byte[] buffer, IntPtr count);
+    [DllImport("libc")] static extern int read(int fd, byte[] buffer, IntPtr count);
     [DllImport("libc")] static extern int write(int fd, byte[] buffer, IntPtr count);
-    [DllImport("libc")] static extern int tcgetattr(int fd, byte[] termios);
-    [DllImport("libc")] static extern void cfmakeraw(byte[] termios);
-    [DllImport("libc")] static extern int tcsetattr(int fd, int action, byte[] termios);
 
     static string port, valueName, instanceKey;
 
@@ -41,11 +38,7 @@ class LensDriverBoard
         unlockpt(master);
         port = Marshal.PtrToStringAnsi(ptsname(master));
         // Holding the slave open keeps the terminal alive between the program's connections.
-        int slave = open(port, O_RDWR | O_NOCTTY, 0);
-        byte[] termios = new byte[256];
-        tcgetattr(slave, termios);
-        cfmakeraw(termios);
-        tcsetattr(slave, 0, termios);
+        open(port, O_RDWR | O_NOCTTY, 0);
 
         // Ctrl+C or a plain kill unplugs the board before it goes. A signal is counted from here
         // on, but WaitAny only wakes for one that comes while it waits, so the counts are checked
