@@ -31,10 +31,12 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Tests
 
         public LensDriverTests()
         {
-            // LensDriver reads the compatibility list next to the program, here the test host.
+            // LensDriver reads the compatibility list next to the program, here the test host; a
+            // list left there by an earlier build is replaced.
+            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FirmwareCompatibilityList.txt");
             string list = Path.Combine(Application.StartupPath, "FirmwareCompatibilityList.txt");
-            if (!File.Exists(list))
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FirmwareCompatibilityList.txt"), list);
+            if (Path.GetFullPath(shipped) != Path.GetFullPath(list))
+                File.Copy(shipped, list, true);
         }
 
         private void Connect(string id, string version)
