@@ -586,8 +586,10 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Logic
 
                         // This is the only place linkEstablished becomes true, so EnableDFUMode
                         // and the connection check only run on after a version reply has been
-                        // parsed.
+                        // parsed. The check is re-armed here, as a tick during a handshake longer
+                        // than its interval found no link yet and stopped it.
                         linkEstablished = true;
+                        timerConnectionCheck.Enabled = true;
 
                         // WrongFimwareVersion is raised before Initialization, so handlers learn
                         // about the mismatch before the connected state.
