@@ -493,7 +493,7 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Logic
             while (true)
             {
                 //break when timeout is there
-                if ((DateTime.Now.Ticks - ticksAtStart) > 10000 * timeout)
+                if ((DateTime.Now.Ticks - ticksAtStart) > TimeSpan.TicksPerMillisecond * timeout)
                 {
                     timedOut = true;
                     break;
