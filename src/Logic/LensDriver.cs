@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO.Ports;
-using System.Linq;
 using System.Text;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -134,7 +133,7 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Logic
             compatibilityList = new List<FirmwareVersion>();
             // Entries are comma separated; empty entries, such as one left by a trailing comma,
             // are skipped.
-            foreach (string s in contents.Split(delimiters, StringSplitOptions.RemoveEmptyEntries).ToList())
+            foreach (string s in contents.Split(delimiters, StringSplitOptions.RemoveEmptyEntries))
             {
                 compatibilityList.Add(new FirmwareVersion(s));
             }
@@ -731,7 +730,7 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Logic
         {
             // This is the reflected CRC-16 with polynomial 0xA001, processed least significant bit
             // first; starting from 0 as AddCRC does, it matches the common CRC-16/ARC variant.
-            crc ^= ((UInt16)(a));
+            crc ^= a;
             for (int i = 0; i < 8; i++)
             {
                 if ((crc & 1) > 0)
