@@ -657,12 +657,9 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Logic
                 {
                     if ((byte)bufferArray[bufferArray.Count - 1] == 0x0A && (byte)bufferArray[bufferArray.Count - 2] == 0x0D)
                     {
-                        byte[] bufferByteArray = new byte[1];
-
                         try
                         {
-                            bufferByteArray = (byte[])bufferArray.ToArray(typeof(byte));
-                            returnBufferList.Add(bufferByteArray);
+                            returnBufferList.Add((byte[])bufferArray.ToArray(typeof(byte)));
                         }
                         catch (Exception ex)
                         {
