@@ -701,20 +701,20 @@ namespace Lens_Driver_Firmware_Upgrade_Utility.Logic
         private byte[] AddCRC(byte[] command)
         {
             UInt16 crc = 0;
-            byte[] commandengine = new byte[command.Length + 2];
+            byte[] commandWithCRC = new byte[command.Length + 2];
 
             foreach (byte b in command)
             {
                 crc = UpdateCRC16(crc, b);
             }
 
-            Array.Copy(command, 0, commandengine, 0, command.Length);
+            Array.Copy(command, 0, commandWithCRC, 0, command.Length);
             // The CRC goes out low byte first: a CRC of 0x1234 is appended as 0x34 then 0x12, so
             // "Vd" becomes four bytes on the wire.
-            commandengine[commandengine.Length - 2] = (byte)(crc & 0xFF);
-            commandengine[commandengine.Length - 1] = (byte)(crc >> 8);
+            commandWithCRC[commandWithCRC.Length - 2] = (byte)(crc & 0xFF);
+            commandWithCRC[commandWithCRC.Length - 1] = (byte)(crc >> 8);
 
-            return commandengine;
+            return commandWithCRC;
         }
 
         /// <summary>
